@@ -128,8 +128,6 @@ namespace UnityEngine
         internal Transform m_Parent;
         internal List<Transform> m_Children = new List<Transform>();
 
-        public Transform parent => m_Parent;
-
         public int childCount => m_Children.Count;
 
         public void SetParent(Transform parent)
