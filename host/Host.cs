@@ -205,7 +205,6 @@ public static class Host
     {
         BtnItem item = new GameObject("Item").AddComponent<BtnItem>();
         item.m_BtnItem = item.gameObject.AddComponent<Button>();
-        ((RectTransform)item.transform).sizeDelta = new Vector2(30, 30);
         item.m_MineCount = Add<Text>(item, "MineCount");
         item.m_MineImg = Add<Image>(item, "MineImg");
         item.m_Cover = Add<Image>(item, "Cover");

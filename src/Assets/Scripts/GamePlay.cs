@@ -37,9 +37,6 @@ public class GamePlay : MonoBehaviour
         int horizontalCount = GameMode.m_XLen;
         int verticalCount = GameMode.m_YLen;
         int mineCount = GameMode.m_MineCount;
-        RectTransform baseItemRect = m_ItemTemplate.GetComponent<RectTransform>();
-        var baseItemWidth = baseItemRect.sizeDelta.x;
-        var baseItemHeight = baseItemRect.sizeDelta.y;
         m_MineMap = new MineMap(horizontalCount, verticalCount, mineCount);
         var minAreaTR = m_GLGMineArea.transform;
         for(int i = 0;i < horizontalCount;i++)
@@ -48,8 +45,7 @@ public class GamePlay : MonoBehaviour
             for(int j = 0; j < verticalCount; j++)
             {
                 int tempJ = j;
-                var parentTR = minAreaTR;
-                var itemObj = Instantiate(m_ItemTemplate, parentTR);
+                var itemObj = Instantiate(m_ItemTemplate, minAreaTR);
                 itemObj.name = string.Format("Item_{0}_{1}", i, j);
                 var btnitem = itemObj.GetComponent<BtnItem>();
                 btnitem.m_ClickCallback = (code) =>
