@@ -38,14 +38,14 @@ public class GamePlay : MonoBehaviour
         int verticalCount = GameMode.m_YLen;
         int mineCount = GameMode.m_MineCount;
         m_MineMap = new MineMap(horizontalCount, verticalCount, mineCount);
-        var minAreaTR = m_GLGMineArea.transform;
+        var mineAreaTR = m_GLGMineArea.transform;
         for(int i = 0;i < horizontalCount;i++)
         {
             int tempI = i;
             for(int j = 0; j < verticalCount; j++)
             {
                 int tempJ = j;
-                var itemObj = Instantiate(m_ItemTemplate, minAreaTR);
+                var itemObj = Instantiate(m_ItemTemplate, mineAreaTR);
                 itemObj.name = string.Format("Item_{0}_{1}", i, j);
                 var btnitem = itemObj.GetComponent<BtnItem>();
                 btnitem.m_ClickCallback = (code) =>
@@ -56,7 +56,7 @@ public class GamePlay : MonoBehaviour
             }
         }
         //根据最大宽度和高度计算游戏界面宽高
-        minAreaTR.GetComponent<RectTransform>().sizeDelta = new Vector2(m_GLGMineArea.cellSize.x * GameMode.m_XLen + m_GLGMineArea.spacing.x * (GameMode.m_XLen - 1)
+        mineAreaTR.GetComponent<RectTransform>().sizeDelta = new Vector2(m_GLGMineArea.cellSize.x * GameMode.m_XLen + m_GLGMineArea.spacing.x * (GameMode.m_XLen - 1)
             + m_GLGMineArea.padding.left + m_GLGMineArea.padding.right, m_GLGMineArea.cellSize.y * GameMode.m_YLen
             + m_GLGMineArea.spacing.y * (GameMode.m_YLen - 1) + m_GLGMineArea.padding.top + m_GLGMineArea.padding.bottom);
 
